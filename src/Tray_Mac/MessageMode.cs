@@ -1,0 +1,9 @@
+namespace Tray_Mac
+{
+    public enum MessageMode
+    {
+        Chat = 0,
+        Note,
+    }
+
+}
