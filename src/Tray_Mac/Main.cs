@@ -12,9 +12,9 @@ namespace Tray_Mac
         static void Main(string[] args)
         {
             var job = string.Join(" ", args);
-            if (job != "splashtop client" && job != "splashtop streamer")
+            if (job != "splashtop client" && job != "splashtop streamer" && job != "ticket")
             {
-                Console.WriteLine("Usage: Tray_Mac.exe splashtop client|streamer; one progress line at a time on standard input");
+                Console.WriteLine("Usage: Tray_Mac.exe splashtop client|streamer, or Tray_Mac.exe ticket; one progress line at a time on standard input");
                 return;
             }
 
@@ -33,11 +33,22 @@ namespace Tray_Mac
         // Shows the job's window; the application terminates when it closes.
         internal static NSWindowController Start(string job)
         {
-            var splashtop = new SplashtopInstallationProgressWindowController(Localization.LocStr("splashtop.install.title"),
-                Localization.LocStr("splashtop.install.description"), job == "splashtop client");
-            splashtop.SetCompletionCallback(success => Logger.Info("[Mac Tray Splashtop] Installation finished: success={0}", success));
-            splashtop.SetCloseCallback(() => NSApplication.SharedApplication.Terminate(splashtop));
-            NSWindowController controller = splashtop;
+            NSWindowController controller;
+            if (job == "ticket")
+            {
+                var ticket = new TicketSubmitInProgressWindowController();
+                ticket.Window.WillClose += (sender, e) => NSApplication.SharedApplication.Terminate(ticket);
+                ticket.Window.StartProgressBarAnimation();
+                controller = ticket;
+            }
+            else
+            {
+                var splashtop = new SplashtopInstallationProgressWindowController(Localization.LocStr("splashtop.install.title"),
+                    Localization.LocStr("splashtop.install.description"), job == "splashtop client");
+                splashtop.SetCompletionCallback(success => Logger.Info("[Mac Tray Splashtop] Installation finished: success={0}", success));
+                splashtop.SetCloseCallback(() => NSApplication.SharedApplication.Terminate(splashtop));
+                controller = splashtop;
+            }
 
             controller.ShowWindow(controller);
             return controller;
@@ -46,9 +57,15 @@ namespace Tray_Mac
         // A line of input: close, the ticket's answer, or a progress update "<status> [<percent>] [<error details>]".
         internal static void HandleLine(NSWindowController controller, string progressId, string line)
         {
+            var ticket = controller as TicketSubmitInProgressWindowController;
             if (line == "close")
             {
                 controller.Window.PerformClose(controller);
+            }
+            else if (ticket != null)
+            {
+                ticket.Window.Content = line;
+                ticket.Window.StopProgressBarAnimation();
             }
             else
             {
