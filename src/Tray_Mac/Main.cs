@@ -75,7 +75,7 @@ namespace Tray_Mac
 
         private static SplashtopProgressUpdate ParseUpdate(string progressId, string line)
         {
-            var match = Regex.Match(line.Trim(), @"^(\w+)(?:\s+(\d+))?(?:\s+(.+))?$");
+            var match = Regex.Match(line.Trim(), @"^(\w+)(?:\s+(\d{1,9}))?(?:\s+(.+))?$");
             var status = Array.Find(Enum.GetNames(typeof(ProgressStatus)), name => name.Equals(match.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
             if (status == null)
                 return null;
