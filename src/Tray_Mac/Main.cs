@@ -25,7 +25,10 @@ namespace Tray_Mac
             {
                 string line;
                 while ((line = Console.ReadLine()) != null)
-                    HandleLine(controller, progressId, line);
+                {
+                    var next = line;
+                    NSApplication.SharedApplication.BeginInvokeOnMainThread(() => HandleLine(controller, progressId, next));
+                }
             }) { IsBackground = true }.Start();
             NSApplication.SharedApplication.Run();
         }
