@@ -315,9 +315,9 @@ namespace Tray_Mac
                         _onCompletion?.Invoke(false);
                         Logger.Debug("[Mac Tray Splashtop] Failure completion callback invoked");
                     }
-                    catch (Exception ex2)
+                    catch (Exception ex)
                     {
-                        Logger.Error(ex2, "[Mac Tray Splashtop] Error invoking failure completion callback");
+                        Logger.Error(ex, "[Mac Tray Splashtop] Error invoking failure completion callback");
                     }
                 }
             });
